@@ -1,0 +1,10 @@
+using Microsoft.AspNetCore.Components;
+
+namespace WelriTor.Client.Pages
+{
+    [Route("/security")]
+    public partial class CryptoSecurity : ComponentBase
+    {
+    }
+
+}
