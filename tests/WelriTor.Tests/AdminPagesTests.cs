@@ -1,0 +1,121 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
+using WelriTor.Client.Pages.admin;
+
+namespace WelriTor.Tests;
+
+public class AdminPagesTests : SiteTest
+{
+    [Fact]
+    public void Admin_links_the_five_lists()
+    {
+        var page = Render<Admin>();
+        Assert.Equal(new[] { "/airdropslist", "/dailytaskslist", "/FundingRoundsList", "/carouselslist", "/articleslist" },
+            page.FindAll("a").Select(a => a.GetAttribute("href")));
+    }
+
+    [Fact]
+    public async Task Daily_task_form_refuses_a_wrong_password_then_creates_and_updates()
+    {
+        var form = Render<DailyTasksForm>();
+        form.Find("#title").Change("Swap daily");
+        form.Find("#username").Change(AdminUser);
+        form.Find("#password").Change("wrong");
+        await form.Find("form").SubmitAsync();
+        Assert.Equal("An error occurred. Please try again.", form.Find(".alert-danger").TextContent.Trim());
+        Assert.Empty((await All<DailyTaskModel>("api/dailytasks/all"))!);
+
+        form.Find("#password").Change(AdminPassword);
+        await form.Find("form").SubmitAsync();
+        Assert.Equal("Operation successful!", form.Find(".alert-success").TextContent.Trim());
+        Assert.Equal("Update", form.Find("button").TextContent);
+
+        form.Find("#title").Change("Swap twice");
+        await form.Find("form").SubmitAsync();
+        var task = Assert.Single((await All<DailyTaskModel>("api/dailytasks/all"))!);
+        Assert.Equal("Swap twice", task.Title);
+
+        var list = Render<DailyTasksList>();
+        list.WaitForAssertion(() => Assert.Equal("Swap twice", list.Find("a[href='/dailytaskform/1']").TextContent));
+        Assert.Equal("New", list.Find(".bg-success").TextContent);
+    }
+
+    [Fact]
+    public async Task Funding_round_form_loads_a_round_and_saves_the_chosen_image_as_an_update()
+    {
+        var id = await Insert("api/fundingrounds/Insert", new FundingRoundModel { Title = "Seed" });
+        var form = Render<FundingRoundForm>(p => p.Add(x => x.id, id));
+        form.WaitForAssertion(() => Assert.Equal("Seed", form.Find("#title").GetAttribute("value")));
+
+        form.Find("#imageSelect").Change("assets/img/template/fundingrounds/500x250/2.jpeg");
+        Assert.Equal("assets/img/template/fundingrounds/500x250/2.jpeg", form.Find("#imagePath").GetAttribute("value"));
+        await form.Find("form").SubmitAsync();
+
+        var round = Assert.Single((await All<FundingRoundModel>("api/fundingrounds/all"))!);
+        Assert.Equal("assets/img/template/fundingrounds/500x250/2.jpeg", round.ImagePath);
+        var list = Render<FundingRoundsList>();
+        list.WaitForAssertion(() => Assert.Equal(round.ImagePath, list.Find($"a[href='/fundingroundform/{id}'] img").GetAttribute("src")));
+    }
+
+    [Fact]
+    public async Task Funding_round_form_creates_then_updates_the_same_round()
+    {
+        var form = Render<FundingRoundForm>();
+        form.Find("#title").Change("Seed");
+        await form.Find("form").SubmitAsync();
+        Assert.Equal("Update", form.Find("button").TextContent);
+        form.Find("#title").Change("Series A");
+        await form.Find("form").SubmitAsync();
+
+        Assert.Equal("Series A", Assert.Single((await All<FundingRoundModel>("api/fundingrounds/all"))!).Title);
+    }
+
+    [Fact]
+    public async Task Carousel_form_creates_an_item_with_its_position_then_updates_it()
+    {
+        var form = Render<CarouselItemForm>();
+        form.Find("#title").Change("Banner");
+        form.Find("#imageSelect").Change("assets/img/carousel/1.jpg?r1");
+        form.Find("#carouselPosition").Change("2");
+        await form.Find("form").SubmitAsync();
+        form.Find("#title").Change("Banner 2");
+        await form.Find("form").SubmitAsync();
+
+        var item = Assert.Single((await All<CarouselItemModel>("api/index/CarouselAll"))!);
+        Assert.Equal(("Banner 2", "assets/img/carousel/1.jpg?r1", 2), (item.Title, item.ImagePath, item.CarouselPosition));
+        var list = Render<CarouseIList>();
+        list.WaitForAssertion(() => Assert.Equal("Banner 2", list.Find($"a[href='/carouselitemform/{item.Id}'] + div h4").TextContent));
+    }
+
+    [Fact]
+    public void A_form_for_an_unknown_key_goes_back_home()
+    {
+        var form = Render<CarouselItemForm>(p => p.Add(x => x.id, 42));
+        var navigation = Services.GetRequiredService<NavigationManager>();
+        form.WaitForAssertion(() => Assert.Equal("http://localhost/", navigation.Uri));
+    }
+
+    [Fact]
+    public void A_form_without_a_title_is_not_sent()
+    {
+        var form = Render<DailyTasksForm>();
+        form.Find("form").Submit();
+        Assert.Single(form.FindAll(".validation-message, .validation-errors li"));
+        Assert.Empty(form.FindAll(".alert"));
+    }
+
+    [Fact]
+    public async Task Article_list_shows_the_articles_of_the_chosen_type()
+    {
+        await Insert("api/articles/Insert", new ArticleModel { Title = "Guide", TypeArticle = "Articles", _desc2 = AdminUser, _desc3 = AdminPassword });
+        var faq = await Insert("api/articles/Insert", new ArticleModel { Title = "What is gas", TypeArticle = "FAQ", _desc2 = AdminUser, _desc3 = AdminPassword });
+
+        var list = Render<ArticleList>();
+        list.WaitForAssertion(() => Assert.Equal("Guide", list.Find(".card-title").TextContent));
+
+        list.Find("#articleType").Change("FAQ");
+        list.WaitForAssertion(() => Assert.Equal("What is gas", list.Find(".card-title").TextContent));
+        Assert.Single(list.FindAll(".card"));
+        Assert.Equal($"/articleform/{faq}", list.Find(".card a").GetAttribute("href"));
+    }
+}
