@@ -15,6 +15,34 @@ public class AdminPagesTests : SiteTest
     }
 
     [Fact]
+    public async Task Airdrop_form_creates_an_airdrop_that_the_list_links_to_its_form()
+    {
+        var form = Render<AirdropForm>();
+        form.Find("#title").Change("Big Drop");
+        form.Find("#description").Change("Claim now");
+        await form.Find("form").SubmitAsync();
+        Assert.Equal("Operation successful!", form.Find(".alert-success").TextContent.Trim());
+
+        var list = Render<AirdropsList>();
+        list.WaitForAssertion(() => Assert.Equal("Big Drop", list.Find("h4").TextContent));
+        Assert.Equal("/airdropform/1", list.Find("a[target='_blank']").GetAttribute("href"));
+    }
+
+    [Fact]
+    public async Task Airdrop_form_loads_an_airdrop_and_saves_a_change_as_an_update()
+    {
+        var id = await Insert("api/airdrops/Insert", new AirdropModel { Title = "Big Drop" });
+        var form = Render<AirdropForm>(p => p.Add(x => x.id, id));
+        form.WaitForAssertion(() => Assert.Equal("Update", form.Find("button").TextContent));
+        Assert.Equal("Big Drop", form.Find("#title").GetAttribute("value"));
+
+        form.Find("#imagePath").Change("drop.png");
+        await form.Find("form").SubmitAsync();
+
+        Assert.Equal("drop.png", Assert.Single((await All<AirdropModel>("api/airdrops/all"))!).ImagePath);
+    }
+
+    [Fact]
     public async Task Daily_task_form_refuses_a_wrong_password_then_creates_and_updates()
     {
         var form = Render<DailyTasksForm>();

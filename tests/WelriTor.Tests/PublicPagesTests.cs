@@ -45,6 +45,18 @@ public class PublicPagesTests : SiteTest
     }
 
     [Fact]
+    public async Task Airdrop_details_shows_the_title_image_and_description()
+    {
+        var id = await Insert("api/airdrops/Insert", new AirdropModel { Title = "Big Drop", Description = "Claim now", ImagePath = "drop.png" });
+
+        var page = Render<AirdropDetails>(p => p.Add(x => x.PK_Airdrop, id));
+
+        page.WaitForAssertion(() => Assert.Equal("Big Drop", page.Find("h1").TextContent));
+        Assert.Equal("drop.png", page.Find("img").GetAttribute("src"));
+        Assert.Equal("Claim now", page.Find("p.text-muted").TextContent);
+    }
+
+    [Fact]
     public async Task Articles_lists_type_articles_only_with_the_body_cut_at_50_words()
     {
         var body = string.Join(" ", Enumerable.Range(1, 60).Select(i => "w" + i));
