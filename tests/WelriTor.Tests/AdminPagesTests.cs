@@ -133,6 +133,27 @@ public class AdminPagesTests : SiteTest
     }
 
     [Fact]
+    public async Task Article_form_saves_the_editor_body_then_updates_it_and_loads_it_back()
+    {
+        var form = Render<ArticleForm>();
+        form.Find("#title").Change("Stay safe");
+        form.Find("#username").Change(AdminUser);
+        form.Find("#password").Change(AdminPassword);
+        await form.InvokeAsync(() => form.Instance.UpdateHtmlContent("<p>Use 2FA</p>"));
+        await form.Find("form").SubmitAsync();
+        Assert.Equal("Update", form.Find("button").TextContent);
+
+        await form.InvokeAsync(() => form.Instance.UpdateHtmlContent("<p>Use 2FA and a hardware key</p>"));
+        await form.Find("form").SubmitAsync();
+        var article = Assert.Single((await All<ArticleModel>("api/articles/all/Articles"))!);
+        Assert.Equal("<p>Use 2FA and a hardware key</p>", article.BodyHtml);
+
+        var edit = Render<ArticleForm>(p => p.Add(x => x.id, article.PK_Article));
+        edit.WaitForAssertion(() => Assert.Contains(JSInterop.Invocations["quillInterop.setHtmlContent"],
+            call => call.Arguments.SequenceEqual(new object[] { "editor", article.BodyHtml })));
+    }
+
+    [Fact]
     public async Task Article_list_shows_the_articles_of_the_chosen_type()
     {
         await Insert("api/articles/Insert", new ArticleModel { Title = "Guide", TypeArticle = "Articles", _desc2 = AdminUser, _desc3 = AdminPassword });
