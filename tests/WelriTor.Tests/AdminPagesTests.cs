@@ -18,8 +18,8 @@ public class AdminPagesTests : SiteTest
     public async Task Airdrop_form_creates_an_airdrop_that_the_list_links_to_its_form()
     {
         var form = Render<AirdropForm>();
-        form.Find("#title").Change("Big Drop");
-        form.Find("#description").Change("Claim now");
+        await form.Find("#title").EnterAsync("Big Drop");
+        await form.Find("#description").EnterAsync("Claim now");
         await form.Find("form").SubmitAsync();
         Assert.Equal("Operation successful!", form.Find(".alert-success").TextContent.Trim());
 
@@ -36,7 +36,7 @@ public class AdminPagesTests : SiteTest
         form.WaitForAssertion(() => Assert.Equal("Update", form.Find("button").TextContent));
         Assert.Equal("Big Drop", form.Find("#title").GetAttribute("value"));
 
-        form.Find("#imagePath").Change("drop.png");
+        await form.Find("#imagePath").EnterAsync("drop.png");
         await form.Find("form").SubmitAsync();
 
         Assert.Equal("drop.png", Assert.Single((await All<AirdropModel>("api/airdrops/all"))!).ImagePath);
@@ -46,19 +46,19 @@ public class AdminPagesTests : SiteTest
     public async Task Daily_task_form_refuses_a_wrong_password_then_creates_and_updates()
     {
         var form = Render<DailyTasksForm>();
-        form.Find("#title").Change("Swap daily");
-        form.Find("#username").Change(AdminUser);
-        form.Find("#password").Change("wrong");
+        await form.Find("#title").EnterAsync("Swap daily");
+        await form.Find("#username").EnterAsync(AdminUser);
+        await form.Find("#password").EnterAsync("wrong");
         await form.Find("form").SubmitAsync();
         Assert.Equal("An error occurred. Please try again.", form.Find(".alert-danger").TextContent.Trim());
         Assert.Empty((await All<DailyTaskModel>("api/dailytasks/all"))!);
 
-        form.Find("#password").Change(AdminPassword);
+        await form.Find("#password").EnterAsync(AdminPassword);
         await form.Find("form").SubmitAsync();
         Assert.Equal("Operation successful!", form.Find(".alert-success").TextContent.Trim());
         Assert.Equal("Update", form.Find("button").TextContent);
 
-        form.Find("#title").Change("Swap twice");
+        await form.Find("#title").EnterAsync("Swap twice");
         await form.Find("form").SubmitAsync();
         var task = Assert.Single((await All<DailyTaskModel>("api/dailytasks/all"))!);
         Assert.Equal("Swap twice", task.Title);
@@ -75,7 +75,7 @@ public class AdminPagesTests : SiteTest
         var form = Render<FundingRoundForm>(p => p.Add(x => x.id, id));
         form.WaitForAssertion(() => Assert.Equal("Seed", form.Find("#title").GetAttribute("value")));
 
-        form.Find("#imageSelect").Change("assets/img/template/fundingrounds/500x250/2.jpeg");
+        await form.Find("#imageSelect").EnterAsync("assets/img/template/fundingrounds/500x250/2.jpeg");
         Assert.Equal("assets/img/template/fundingrounds/500x250/2.jpeg", form.Find("#imagePath").GetAttribute("value"));
         await form.Find("form").SubmitAsync();
 
@@ -89,10 +89,10 @@ public class AdminPagesTests : SiteTest
     public async Task Funding_round_form_creates_then_updates_the_same_round()
     {
         var form = Render<FundingRoundForm>();
-        form.Find("#title").Change("Seed");
+        await form.Find("#title").EnterAsync("Seed");
         await form.Find("form").SubmitAsync();
         Assert.Equal("Update", form.Find("button").TextContent);
-        form.Find("#title").Change("Series A");
+        await form.Find("#title").EnterAsync("Series A");
         await form.Find("form").SubmitAsync();
 
         Assert.Equal("Series A", Assert.Single((await All<FundingRoundModel>("api/fundingrounds/all"))!).Title);
@@ -102,11 +102,11 @@ public class AdminPagesTests : SiteTest
     public async Task Carousel_form_creates_an_item_with_its_position_then_updates_it()
     {
         var form = Render<CarouselItemForm>();
-        form.Find("#title").Change("Banner");
-        form.Find("#imageSelect").Change("assets/img/carousel/1.jpg?r1");
-        form.Find("#carouselPosition").Change("2");
+        await form.Find("#title").EnterAsync("Banner");
+        await form.Find("#imageSelect").EnterAsync("assets/img/carousel/1.jpg?r1");
+        await form.Find("#carouselPosition").EnterAsync("2");
         await form.Find("form").SubmitAsync();
-        form.Find("#title").Change("Banner 2");
+        await form.Find("#title").EnterAsync("Banner 2");
         await form.Find("form").SubmitAsync();
 
         var item = Assert.Single((await All<CarouselItemModel>("api/index/CarouselAll"))!);
@@ -136,9 +136,9 @@ public class AdminPagesTests : SiteTest
     public async Task Article_form_saves_the_editor_body_then_updates_it_and_loads_it_back()
     {
         var form = Render<ArticleForm>();
-        form.Find("#title").Change("Stay safe");
-        form.Find("#username").Change(AdminUser);
-        form.Find("#password").Change(AdminPassword);
+        await form.Find("#title").EnterAsync("Stay safe");
+        await form.Find("#username").EnterAsync(AdminUser);
+        await form.Find("#password").EnterAsync(AdminPassword);
         await form.InvokeAsync(() => form.Instance.UpdateHtmlContent("<p>Use 2FA</p>"));
         await form.Find("form").SubmitAsync();
         Assert.Equal("Update", form.Find("button").TextContent);
@@ -162,7 +162,7 @@ public class AdminPagesTests : SiteTest
         var list = Render<ArticleList>();
         list.WaitForAssertion(() => Assert.Equal("Guide", list.Find(".card-title").TextContent));
 
-        list.Find("#articleType").Change("FAQ");
+        await list.Find("#articleType").EnterAsync("FAQ");
         list.WaitForAssertion(() => Assert.Equal("What is gas", list.Find(".card-title").TextContent));
         Assert.Single(list.FindAll(".card"));
         Assert.Equal($"/articleform/{faq}", list.Find(".card a").GetAttribute("href"));

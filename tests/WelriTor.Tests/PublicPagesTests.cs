@@ -95,11 +95,11 @@ public class PublicPagesTests : SiteTest
 
         page.WaitForAssertion(() => Assert.Equal(2, page.FindAll(".card").Count));
         Assert.Equal(new[] { "", "BRIDGE", "SWAP", "TOKENS" }, page.FindAll("option").Select(o => o.GetAttribute("value")));
-        page.Find("select").Change("SWAP");
+        await page.Find("select").EnterAsync("SWAP");
         var card = Assert.Single(page.FindAll(".card"));
         Assert.Equal("https://a.example/?ref=1&utm_source=portal.example", card.QuerySelector("a")!.GetAttribute("href"));
         Assert.Equal("New", card.QuerySelector(".bg-success")!.TextContent);
-        page.Find("select").Change("");
+        await page.Find("select").EnterAsync("");
         Assert.Equal(2, page.FindAll(".card").Count);
     }
 

@@ -1,4 +1,6 @@
 using System.Xml.Linq;
+using AngleSharp.Dom;
+using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -51,4 +53,11 @@ public abstract class SiteTest : BunitContext
         }
         base.Dispose(disposing);
     }
+}
+
+internal static class ElementExtensions
+{
+    /// <summary>Raises the change event that entering this value in the browser raises, and waits for its handler.</summary>
+    public static Task EnterAsync(this IElement element, string value) =>
+        element.ChangeAsync(new ChangeEventArgs { Value = value });
 }
