@@ -154,6 +154,28 @@ public class AdminPagesTests : SiteTest
     }
 
     [Fact]
+    public async Task Article_form_makes_the_editor_anew_when_the_article_arrives_after_it()
+    {
+        var id = await Insert("api/articles/Insert", new ArticleModel { Title = "Late", BodyHtml = "<p>Slow</p>", _desc2 = AdminUser, _desc3 = AdminPassword });
+        Services.AddSingleton(site.CreateDefaultClient(new LateAnswers()));
+
+        var form = Render<ArticleForm>(p => p.Add(x => x.id, id));
+        form.WaitForAssertion(() => Assert.Equal(2, JSInterop.Invocations["quillInterop.initializeQuill"].Count));
+        Assert.Single(JSInterop.Invocations["quillInterop.destroyQuill"]);
+        Assert.Equal(new object[] { "editor", "<p>Slow</p>" }, JSInterop.Invocations["quillInterop.setHtmlContent"].Last().Arguments);
+    }
+
+    /// <summary>Answers each request after the article form's fixed wait for its editor.</summary>
+    private class LateAnswers : DelegatingHandler
+    {
+        protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            await Task.Delay(3000, cancellationToken);
+            return await base.SendAsync(request, cancellationToken);
+        }
+    }
+
+    [Fact]
     public async Task Article_list_shows_the_articles_of_the_chosen_type()
     {
         await Insert("api/articles/Insert", new ArticleModel { Title = "Guide", TypeArticle = "Articles", _desc2 = AdminUser, _desc3 = AdminPassword });

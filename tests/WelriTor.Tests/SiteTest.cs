@@ -16,7 +16,7 @@ public abstract class SiteTest : BunitContext
     protected const string AdminUser = "admin", AdminPassword = "change-me";
 
     private readonly string newsFeed = Path.GetTempFileName();
-    private readonly WebApplicationFactory<Program> site;
+    protected readonly WebApplicationFactory<Program> site;
     protected readonly HttpClient Api;
 
     protected SiteTest()

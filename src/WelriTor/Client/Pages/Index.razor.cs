@@ -323,6 +323,7 @@ namespace WelriTor.Client.Pages
             }
             catch (System.Exception ex)
             {
+                Console.WriteLine($"An error occurred while loading the home page data: {ex.Message}");
             }
         }
 

@@ -144,6 +144,7 @@ namespace WelriTor.Client.Pages
             }
             catch (System.Exception ex)
             {
+                Console.WriteLine($"An error occurred while loading news: {ex.Message}");
             }
         }
 

@@ -285,7 +285,12 @@ namespace WelriTor.Client.Pages.admin
                     // Calls into Quill here may run before the editor exists; OnAfterRenderAsync
                     // sets the body again after initialization so the loaded text still shows.
                     await JS.InvokeVoidAsync("quillInterop.destroyQuill");
-                    // Reset the Quill editor
+                    // Reset the Quill editor: one that OnAfterRenderAsync already made sat in the
+                    // form that this render replaced, so it is made anew in the new form.
+                    if (isQuillInitialized)
+                    {
+                        await JS.InvokeVoidAsync("quillInterop.initializeQuill", "editor", dotNetRef);
+                    }
                     await JS.InvokeVoidAsync("quillInterop.setHtmlContent", "editor", article.BodyHtml);
                 }
                 else
