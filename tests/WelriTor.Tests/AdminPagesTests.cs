@@ -111,7 +111,7 @@ public class AdminPagesTests : SiteTest
 
         var item = Assert.Single((await All<CarouselItemModel>("api/index/CarouselAll"))!);
         Assert.Equal(("Banner 2", "assets/img/carousel/1.jpg?r1", 2), (item.Title, item.ImagePath, item.CarouselPosition));
-        var list = Render<CarouseIList>();
+        var list = Render<CarouselList>();
         list.WaitForAssertion(() => Assert.Equal("Banner 2", list.Find($"a[href='/carouselitemform/{item.Id}'] + div h4").TextContent));
     }
 

@@ -8,7 +8,7 @@ namespace WelriTor.Client.Pages.admin;
 /// Admin grid of all carousel items; each card opens that item's edit form in a new tab.
 /// </summary>
 [Route("/carouselslist")]
-public class CarouseIList : ComponentBase
+public class CarouselList : ComponentBase
 {
     [Inject] private HttpClient Http { get; set; }
 
