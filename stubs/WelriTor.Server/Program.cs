@@ -16,15 +16,15 @@ var carouselItems = new Store<CarouselItemModel>(c => c.Id, (c, key) => c.Id = k
 var dailyTasks = new Store<DailyTaskModel>(t => t.PkDailyTask, (t, key) => t.PkDailyTask = key, (t, stored) =>
 {
     t.CreatedAt = stored?.CreatedAt ?? DateTime.UtcNow;
-    t._desc2 = t._desc3 = string.Empty;
+    t.Username = t.Password = string.Empty;
 });
 var articles = new Store<ArticleModel>(a => a.PK_Article, (a, key) => a.PK_Article = key, (a, stored) =>
 {
     a.CreatedAt = stored?.CreatedAt ?? DateTime.UtcNow;
-    a._desc2 = a._desc3 = string.Empty;
+    a.Username = a.Password = string.Empty;
 });
 
-// Daily tasks and articles carry the admin's username and password in _desc2 and _desc3.
+// Daily tasks and articles carry the admin's username and password.
 bool IsAdmin(string username, string password) =>
     username == app.Configuration["Admin:Username"] && password == app.Configuration["Admin:Password"];
 
@@ -56,7 +56,7 @@ MapRecords("api/airdrops/{id:int}", "api/airdrops/Insert", "api/airdrops/Update"
 
 app.MapGet("api/dailytasks/all", () => dailyTasks.All());
 MapRecords("api/dailytasks/{id:int}", "api/dailytasks/Insert", "api/dailytasks/Update", dailyTasks,
-    t => IsAdmin(t._desc2, t._desc3));
+    t => IsAdmin(t.Username, t.Password));
 
 app.MapGet("api/fundingrounds/all", () => fundingRounds.All());
 MapRecords("api/fundingrounds/{id:int}", "api/fundingrounds/Insert", "api/fundingrounds/Update", fundingRounds);
@@ -67,7 +67,7 @@ MapRecords("api/index/carouselitem/{id:int}", "api/index/InsertCarousel", "api/i
 app.MapGet("api/articles/all/{type}", (string type) =>
     articles.All().Where(a => string.Equals(a.TypeArticle, type, StringComparison.OrdinalIgnoreCase)));
 MapRecords("api/articles/{id:int}", "api/articles/Insert", "api/articles/Update", articles,
-    a => IsAdmin(a._desc2, a._desc3));
+    a => IsAdmin(a.Username, a.Password));
 
 app.MapGet("api/index/news", ReadNews);
 app.MapGet("api/index/AllDataTop5", () => new WelriTor.Client.Pages.Index.AllDataResponse

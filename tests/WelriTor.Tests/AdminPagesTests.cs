@@ -156,7 +156,7 @@ public class AdminPagesTests : SiteTest
     [Fact]
     public async Task Article_form_makes_the_editor_anew_when_the_article_arrives_after_it()
     {
-        var id = await Insert("api/articles/Insert", new ArticleModel { Title = "Late", BodyHtml = "<p>Slow</p>", _desc2 = AdminUser, _desc3 = AdminPassword });
+        var id = await Insert("api/articles/Insert", new ArticleModel { Title = "Late", BodyHtml = "<p>Slow</p>", Username = AdminUser, Password = AdminPassword });
         Services.AddSingleton(site.CreateDefaultClient(new LateAnswers()));
 
         var form = Render<ArticleForm>(p => p.Add(x => x.id, id));
@@ -178,8 +178,8 @@ public class AdminPagesTests : SiteTest
     [Fact]
     public async Task Article_list_shows_the_articles_of_the_chosen_type()
     {
-        await Insert("api/articles/Insert", new ArticleModel { Title = "Guide", TypeArticle = "Articles", _desc2 = AdminUser, _desc3 = AdminPassword });
-        var faq = await Insert("api/articles/Insert", new ArticleModel { Title = "What is gas", TypeArticle = "FAQ", _desc2 = AdminUser, _desc3 = AdminPassword });
+        await Insert("api/articles/Insert", new ArticleModel { Title = "Guide", TypeArticle = "Articles", Username = AdminUser, Password = AdminPassword });
+        var faq = await Insert("api/articles/Insert", new ArticleModel { Title = "What is gas", TypeArticle = "FAQ", Username = AdminUser, Password = AdminPassword });
 
         var list = Render<ArticleList>();
         list.WaitForAssertion(() => Assert.Equal("Guide", list.Find(".card-title").TextContent));

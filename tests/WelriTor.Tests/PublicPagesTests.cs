@@ -7,10 +7,10 @@ namespace WelriTor.Tests;
 public class PublicPagesTests : SiteTest
 {
     private static ArticleModel Article(string title, string type, string body) =>
-        new() { Title = title, TypeArticle = type, BodyHtml = body, _desc2 = AdminUser, _desc3 = AdminPassword };
+        new() { Title = title, TypeArticle = type, BodyHtml = body, Username = AdminUser, Password = AdminPassword };
 
     private static DailyTaskModel Task(string title, string description, string url) =>
-        new() { Title = title, Description = description, ExternalUrl = url, _desc2 = AdminUser, _desc3 = AdminPassword };
+        new() { Title = title, Description = description, ExternalUrl = url, Username = AdminUser, Password = AdminPassword };
 
     [Fact]
     public async Task Home_lists_the_five_newest_records_and_the_news()

@@ -12,8 +12,8 @@ public class ArticleModel
     public string ImagePath { get; set; } = string.Empty;
     public string TypeArticle { get; set; } = string.Empty;
     /// <summary>Admin username sent with each save.</summary>
-    public string _desc2 { get; set; } = string.Empty;
+    public string Username { get; set; } = string.Empty;
     /// <summary>Admin password sent with each save.</summary>
-    public string _desc3 { get; set; } = string.Empty;
+    public string Password { get; set; } = string.Empty;
     public DateTime? CreatedAt { get; set; }
 }

@@ -225,9 +225,9 @@ namespace WelriTor.Client.Pages.admin
                 form.AddAttribute(81, "id", "username");
                 form.AddAttribute(82, "class", "form-control");
                 form.AddAttribute(83, "aria-label", "Username");
-                form.AddAttribute(84, "Value", article._desc2);
-                form.AddAttribute(85, "ValueChanged", EventCallback.Factory.Create<string>(this, value => article._desc2 = value));
-                form.AddAttribute(86, "ValueExpression", (Expression<Func<string>>)(() => article._desc2));
+                form.AddAttribute(84, "Value", article.Username);
+                form.AddAttribute(85, "ValueChanged", EventCallback.Factory.Create<string>(this, value => article.Username = value));
+                form.AddAttribute(86, "ValueExpression", (Expression<Func<string>>)(() => article.Username));
                 form.CloseComponent();
                 form.CloseElement();
                 form.AddMarkupContent(87, "\r\n\r\n    ");
@@ -241,9 +241,9 @@ namespace WelriTor.Client.Pages.admin
                 form.AddAttribute(93, "class", "form-control");
                 form.AddAttribute(94, "aria-label", "Password");
                 form.AddAttribute(95, "type", "password");
-                form.AddAttribute(96, "Value", article._desc3);
-                form.AddAttribute(97, "ValueChanged", EventCallback.Factory.Create<string>(this, value => article._desc3 = value));
-                form.AddAttribute(98, "ValueExpression", (Expression<Func<string>>)(() => article._desc3));
+                form.AddAttribute(96, "Value", article.Password);
+                form.AddAttribute(97, "ValueChanged", EventCallback.Factory.Create<string>(this, value => article.Password = value));
+                form.AddAttribute(98, "ValueExpression", (Expression<Func<string>>)(() => article.Password));
                 form.CloseComponent();
                 form.CloseElement();
                 form.AddMarkupContent(99, "\r\n\r\n\r\n\r\n    ");
