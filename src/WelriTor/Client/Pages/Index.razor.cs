@@ -96,7 +96,7 @@ namespace WelriTor.Client.Pages
         private IEnumerable<AirdropModel> airdrops;
         private IEnumerable<DailyTaskModel> dailyTasks;
         private IEnumerable<FundingRoundModel> fundingRounds;
-        private IEnumerable<RssNewsItem> rssNewsItem;
+        private IEnumerable<RssNewsItem> rssNewsItems;
 
         /// <summary>
         /// The four content columns are written by hand with matching Open/Close calls. Every
@@ -247,7 +247,7 @@ namespace WelriTor.Client.Pages
             builder.AddAttribute(75, "class", "col-md-3 mb-3");
             // The heading itself links to the full news page.
             builder.AddMarkupContent(76, "<a href=\"/news\"><h5 class=\"fw-bold text-warning mb-3\">Crypto News (See more)</h5></a>");
-            if (rssNewsItem == null)
+            if (rssNewsItems == null)
             {
                 builder.AddMarkupContent(77, LoadingMarkup);
             }
@@ -255,7 +255,7 @@ namespace WelriTor.Client.Pages
             {
                 builder.OpenElement(78, "ul");
                 builder.AddAttribute(79, "class", "list-unstyled");
-                foreach (var news in rssNewsItem)
+                foreach (var news in rssNewsItems)
                 {
                     builder.OpenElement(80, "li");
                     builder.AddAttribute(81, "class", "mb-3");
@@ -318,7 +318,7 @@ namespace WelriTor.Client.Pages
                     airdrops = response.Airdrops;
                     dailyTasks = response.DailyTasks;
                     fundingRounds = response.FundingRounds;
-                    rssNewsItem = response.RssNewsItem;
+                    rssNewsItems = response.RssNewsItem;
                 }
             }
             catch (System.Exception ex)
