@@ -139,8 +139,7 @@ namespace WelriTor.Client.Pages
             {
                 // The deserialised value replaces items whole. A JSON null body leaves items null,
                 // so the page keeps showing Loading.
-                var newsItems = await Http.GetFromJsonAsync<IEnumerable<RssNewsItem>>("api/index/news");
-                items = newsItems;
+                items = await Http.GetFromJsonAsync<IEnumerable<RssNewsItem>>("api/index/news");
             }
             catch (System.Exception ex)
             {

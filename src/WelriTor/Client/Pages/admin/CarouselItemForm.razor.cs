@@ -49,10 +49,9 @@ public partial class CarouselItemForm : ComponentBase
 
             if (response.IsSuccessStatusCode)
             {
-                var loadedItem = await response.Content.ReadFromJsonAsync<CarouselItemModel>();
                 // Replaces the bound model wholesale, so fields typed before the load ends are
                 // lost.
-                carouselItem = loadedItem;
+                carouselItem = await response.Content.ReadFromJsonAsync<CarouselItemModel>();
             }
             else
             {
